@@ -1,0 +1,85 @@
+namespace LordaRix.Utilities
+{
+    using System;
+    using System.Management;
+    using System.Runtime.CompilerServices;
+    using Microsoft.Win32;
+    using HP.SupportFramework.Common.Utilities;
+
+    internal class ProductInfo
+    {
+        private static string _localHostSN = string.Empty;
+
+        /// <summary>
+        /// The serial is cached after the first non-empty result. An empty result is looked up
+        /// again on every read.
+        /// </summary>
+        public static string LocalHostSN
+        {
+            get
+            {
+                if (!string.IsNullOrEmpty(_localHostSN))
+                {
+                    return _localHostSN;
+                }
+                else
+                {
+                    try
+                    {
+                        using (RegistryKey hkcu = Registry.LocalMachine.OpenSubKey(@"Software\" + Parser.Set64BitPath()
+                                                          + @"HP\HPActiveSupport\Devices\"))
+                        {
+                            if (hkcu != null)
+                            {
+                                // SimulateSerial takes precedence over the real SerialNumber value
+                                // in the same key.
+                                _localHostSN = (string)hkcu.GetValue("SimulateSerial", string.Empty);
+                                if (string.IsNullOrEmpty(_localHostSN))
+                                {
+                                    _localHostSN = (string)hkcu.GetValue("SerialNumber", string.Empty);
+                                }
+                            }
+                        }
+                        // WMI fallbacks run in order: the product IdentifyingNumber, then the BIOS
+                        // SerialNumber. When there are several objects, the last one's value is
+                        // kept.
+                        if (string.IsNullOrEmpty(_localHostSN))
+                        {
+                            ManagementObjectSearcher searcher =
+                                new ManagementObjectSearcher("SELECT * FROM Win32_ComputerSystemProduct");
+
+                            foreach (ManagementObject os in searcher.Get())
+                            {
+                                // A null property throws here. The catch below then returns
+                                // whatever was stored before the failure.
+                                _localHostSN = os["IdentifyingNumber"].ToString();
+                            }
+
+                            if (string.IsNullOrEmpty(_localHostSN))
+                            {
+                                ManagementObjectSearcher searcher1 =
+                                                        new ManagementObjectSearcher("SELECT * FROM Win32_BIOS");
+
+                                foreach (ManagementObject os in searcher1.Get())
+                                {
+                                    _localHostSN = os["SerialNumber"].ToString();
+                                }
+                            }
+                        }
+                    }
+                    catch (Exception e)
+                    {
+                        // Exceptions are logged only in debug mode. Otherwise they are silently
+                        // ignored.
+                        if (DebugLog.IsDebug)
+                        {
+                            DebugLog.LogDebugMessage("LordaRix.Utilities.ProductInfo - LocalHostSN - Exception:" + e.ToString(),
+                                                        DebugLog.IndentType.None);
+                        }
+                    }
+                    return _localHostSN;
+                }
+            }
+        }
+    }
+}
