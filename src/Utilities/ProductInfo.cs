@@ -26,7 +26,7 @@ namespace LordaRix.Utilities
                 {
                     try
                     {
-                        using (RegistryKey hkcu = Registry.LocalMachine.OpenSubKey(@"Software\" + Parser.Set64BitPath()
+                        using (RegistryKey hkcu = Registry.LocalMachine.OpenSubKey(@"Software\" + PathHelper.set64BitPath()
                                                           + @"HP\HPActiveSupport\Devices\"))
                         {
                             if (hkcu != null)
