@@ -33,10 +33,7 @@ namespace LordaRix.Tests
         {
             Machine.RegisterBrowser("\"{0}\"");
 
-            Program.Main(new[] { "-url", "http://127.0.0.1/x" });
-
-            Assert.True(Machine.WaitFor(Machine.BrowserLogFile));
-            Assert.Equal(new[] { "http://127.0.0.1/x" }, File.ReadAllLines(Machine.BrowserLogFile));
+            Assert.Equal(new[] { "http://127.0.0.1/x" }, Machine.Opened("-url", "http://127.0.0.1/x"));
         }
 
         [Fact]
@@ -45,10 +42,7 @@ namespace LordaRix.Tests
             Machine.RegisterBrowser("\"{0}\"");
             Machine.Set(Registry.LocalMachine, @"Software\HP\DORDALIOTest", "RedirectServer", "http://127.0.0.1/r");
 
-            Program.Main(new[] { "-redirect", "?a=1" });
-
-            Assert.True(Machine.WaitFor(Machine.BrowserLogFile));
-            Assert.Equal(new[] { "http://127.0.0.1/r?a=1" }, File.ReadAllLines(Machine.BrowserLogFile));
+            Assert.Equal(new[] { "http://127.0.0.1/r?a=1" }, Machine.Opened("-redirect", "?a=1"));
         }
 
         [Fact]

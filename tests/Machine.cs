@@ -80,6 +80,16 @@ namespace LordaRix.Tests
         }
 
         /// <summary>
+        /// Runs the program and returns the lines that the browser stand-in logged.
+        /// </summary>
+        internal static string[] Opened(params string[] args)
+        {
+            Program.Main(args);
+            Assert.True(WaitFor(BrowserLogFile));
+            return File.ReadAllLines(BrowserLogFile);
+        }
+
+        /// <summary>
         /// Waits for a file that a started program writes, and tells whether it came.
         /// </summary>
         internal static bool WaitFor(string file)

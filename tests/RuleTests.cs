@@ -1,7 +1,6 @@
 namespace LordaRix.Tests
 {
     using System.Globalization;
-    using System.IO;
     using System.Threading;
     using Microsoft.Win32;
     using Xunit;
@@ -68,11 +67,7 @@ namespace LordaRix.Tests
         {
             Machine.RegisterBrowser("\"{0}\"");
 
-            Program.Main(new[] { "-redirect", "?a=1" });
-
-            Assert.True(Machine.WaitFor(Machine.BrowserLogFile));
-            Assert.Equal(new[] { "https://redirector.example/Common/npcRedirectorPage.asp?a=1" },
-                         File.ReadAllLines(Machine.BrowserLogFile));
+            Assert.Equal(new[] { "https://redirector.example/Common/npcRedirectorPage.asp?a=1" }, Machine.Opened("-redirect", "?a=1"));
         }
 
         [Fact]
@@ -82,10 +77,8 @@ namespace LordaRix.Tests
             Program.Main(new[] { "-url", "http://127.0.0.1/refused" });
             // A browser that is started now leaves its line after the refused one would have.
             Machine.RegisterBrowser("\"{0}\"");
-            Program.Main(new[] { "-url", "http://127.0.0.1/started" });
 
-            Assert.True(Machine.WaitFor(Machine.BrowserLogFile));
-            Assert.Equal(new[] { "http://127.0.0.1/started" }, File.ReadAllLines(Machine.BrowserLogFile));
+            Assert.Equal(new[] { "http://127.0.0.1/started" }, Machine.Opened("-url", "http://127.0.0.1/started"));
         }
 
         [Fact]
