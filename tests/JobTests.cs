@@ -31,7 +31,7 @@ namespace LordaRix.Tests
         [Fact]
         public void UrlOpensInTheDefaultBrowser()
         {
-            Machine.RegisterBrowser("\"{0}\"");
+            Machine.RegisterBrowser("\"{0}\" \"%1\"");
 
             Assert.Equal(new[] { "http://127.0.0.1/x" }, Machine.Opened("-url", "http://127.0.0.1/x"));
         }
@@ -62,13 +62,14 @@ namespace LordaRix.Tests
             Assert.Empty(compiled.Errors);
             string signed = Sign(unsigned, "HP Inc.");
             string other = Sign(unsigned, "Other Corp");
+            string lookalike = Sign(unsigned, "Not HP Inc. Tools");
             string changed = Path.Combine(folder, "changed.exe");
             Encoding bytes = Encoding.GetEncoding(28591);
             File.WriteAllBytes(changed, bytes.GetBytes(bytes.GetString(File.ReadAllBytes(signed)).Replace("DOS mode", "DOS made")));
 
             // The refused copies go first, so that each would have left its mark by the time the
             // signed copy has.
-            foreach (string guide in new[] { changed, unsigned, other, signed })
+            foreach (string guide in new[] { changed, unsigned, other, lookalike, signed })
             {
                 Program.Main(new[] { "-guide", guide });
             }
@@ -77,6 +78,7 @@ namespace LordaRix.Tests
             Assert.False(File.Exists(changed + ".ran"));
             Assert.False(File.Exists(unsigned + ".ran"));
             Assert.False(File.Exists(other + ".ran"));
+            Assert.False(File.Exists(lookalike + ".ran"));
         }
 
         /// <summary>

@@ -71,17 +71,6 @@ namespace LordaRix.Tests
         }
 
         [Fact]
-        public void BrowserCommandWithTrailingArgumentsIsNotStarted()
-        {
-            Machine.RegisterBrowser("\"{0}\" %1");
-            Program.Main(new[] { "-url", "http://127.0.0.1/refused" });
-            // A browser that is started now leaves its line after the refused one would have.
-            Machine.RegisterBrowser("\"{0}\"");
-
-            Assert.Equal(new[] { "http://127.0.0.1/started" }, Machine.Opened("-url", "http://127.0.0.1/started"));
-        }
-
-        [Fact]
         public void ParserTakesEachSwitchValueWhateverItsCase()
         {
             Parser.Parse(new[] { "-CONTEXT", "Warranty", "-Url", "u", "-redirect", "r", "-guide", "g", "-unknown", "-ccc", "DE" });

@@ -25,7 +25,7 @@ namespace LordaRix.Security
         public static bool VerifyHPSignature(string fileName , string signature)
         {
             // Both checks must pass. WinTrust must verify the embedded signature, and the signer's
-            // subject must contain signature as a case-insensitive substring.
+            // common name must equal signature, ignoring case.
             try
             {
                 if(!WinTrust.VerifyEmbeddedSignature(fileName))
@@ -36,7 +36,8 @@ namespace LordaRix.Security
                 // Reads the signer certificate from the file. Any exception, including a null
                 // fileName or signature, returns false.
                 X509Certificate cert = X509Certificate.CreateFromSignedFile(fileName);
-                if (cert.Subject.ToLowerInvariant().Contains(signature.ToLowerInvariant()))
+                if (string.Equals(new X509Certificate2(cert).GetNameInfo(X509NameType.SimpleName, false), signature,
+                                  StringComparison.OrdinalIgnoreCase))
                 {
                     return true;
                 }

@@ -60,9 +60,10 @@ namespace LordaRix.Utilities
         /// </summary>
         internal static string getRedirectorURL() 
         {
+            RegistryKey hkc = null;
             try 
             {
-                RegistryKey hkc = Registry.LocalMachine.OpenSubKey(@"Software\" + PathHelper.set64BitPath()
+                hkc = Registry.LocalMachine.OpenSubKey(@"Software\" + PathHelper.set64BitPath()
                                                                 + @"HP\DORDALIOTest");
                 if ( hkc != null ) 
                 {
@@ -85,12 +86,15 @@ namespace LordaRix.Utilities
             {
                 return ("https://redirector.example/Common/npcRedirectorPage.asp");
             }	
+            finally
+            {
+                if (hkc != null) hkc.Close();
+            }
         }
 
         /// <summary>
         /// Takes the HTTP open command, lower-cases it and strips quotes. For example,
-        /// "C:\App\b.exe" becomes c:\app\b.exe. A command with trailing arguments such as "%1" does
-        /// not end in "exe", so it falls to iexplore.
+        /// "C:\App\b.exe" "%1" becomes c:\app\b.exe. A command without ".exe" falls to iexplore.
         /// </summary>
         private static string getDefaultBrowser()
         {
@@ -101,7 +105,7 @@ namespace LordaRix.Utilities
                 key = Registry.ClassesRoot.OpenSubKey(@"HTTP\shell\open\command", false);
                 //trim off quotes
                 browser = key.GetValue(null).ToString().ToLowerInvariant().Replace("\"", "");
-                if (browser.EndsWith("exe"))
+                if (browser.Contains(".exe"))
                 {
                     //get rid of everything after the ".exe"
                     browser = browser.Substring(0, browser.LastIndexOf(".exe") + 4);

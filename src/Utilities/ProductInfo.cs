@@ -45,24 +45,34 @@ namespace LordaRix.Utilities
                         // kept.
                         if (string.IsNullOrEmpty(_localHostSN))
                         {
-                            ManagementObjectSearcher searcher =
-                                new ManagementObjectSearcher("SELECT * FROM Win32_ComputerSystemProduct");
-
-                            foreach (ManagementObject os in searcher.Get())
+                            using (ManagementObjectSearcher searcher =
+                                new ManagementObjectSearcher("SELECT * FROM Win32_ComputerSystemProduct"))
+                            using (ManagementObjectCollection products = searcher.Get())
                             {
-                                // A null property throws here. The catch below then returns
-                                // whatever was stored before the failure.
-                                _localHostSN = os["IdentifyingNumber"].ToString();
+                                foreach (ManagementObject os in products)
+                                {
+                                    using (os)
+                                    {
+                                        // A null property throws here. The catch below then returns
+                                        // whatever was stored before the failure.
+                                        _localHostSN = os["IdentifyingNumber"].ToString();
+                                    }
+                                }
                             }
 
                             if (string.IsNullOrEmpty(_localHostSN))
                             {
-                                ManagementObjectSearcher searcher1 =
-                                                        new ManagementObjectSearcher("SELECT * FROM Win32_BIOS");
-
-                                foreach (ManagementObject os in searcher1.Get())
+                                using (ManagementObjectSearcher searcher1 =
+                                                        new ManagementObjectSearcher("SELECT * FROM Win32_BIOS"))
+                                using (ManagementObjectCollection bioses = searcher1.Get())
                                 {
-                                    _localHostSN = os["SerialNumber"].ToString();
+                                    foreach (ManagementObject os in bioses)
+                                    {
+                                        using (os)
+                                        {
+                                            _localHostSN = os["SerialNumber"].ToString();
+                                        }
+                                    }
                                 }
                             }
                         }
