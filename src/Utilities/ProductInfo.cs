@@ -26,17 +26,17 @@ namespace LordaRix.Utilities
                 {
                     try
                     {
-                        using (RegistryKey hkcu = Registry.LocalMachine.OpenSubKey(@"Software\" + PathHelper.set64BitPath()
+                        using (RegistryKey devicesKey = Registry.LocalMachine.OpenSubKey(@"Software\" + PathHelper.set64BitPath()
                                                           + @"HP\HPActiveSupport\Devices\"))
                         {
-                            if (hkcu != null)
+                            if (devicesKey != null)
                             {
                                 // SimulateSerial takes precedence over the real SerialNumber value
                                 // in the same key.
-                                _localHostSN = (string)hkcu.GetValue("SimulateSerial", string.Empty);
+                                _localHostSN = (string)devicesKey.GetValue("SimulateSerial", string.Empty);
                                 if (string.IsNullOrEmpty(_localHostSN))
                                 {
-                                    _localHostSN = (string)hkcu.GetValue("SerialNumber", string.Empty);
+                                    _localHostSN = (string)devicesKey.GetValue("SerialNumber", string.Empty);
                                 }
                             }
                         }
@@ -45,32 +45,32 @@ namespace LordaRix.Utilities
                         // kept.
                         if (string.IsNullOrEmpty(_localHostSN))
                         {
-                            using (ManagementObjectSearcher searcher =
+                            using (ManagementObjectSearcher productSearcher =
                                 new ManagementObjectSearcher("SELECT * FROM Win32_ComputerSystemProduct"))
-                            using (ManagementObjectCollection products = searcher.Get())
+                            using (ManagementObjectCollection products = productSearcher.Get())
                             {
-                                foreach (ManagementObject os in products)
+                                foreach (ManagementObject product in products)
                                 {
-                                    using (os)
+                                    using (product)
                                     {
                                         // A null property throws here. The catch below then returns
                                         // whatever was stored before the failure.
-                                        _localHostSN = os["IdentifyingNumber"].ToString();
+                                        _localHostSN = product["IdentifyingNumber"].ToString();
                                     }
                                 }
                             }
 
                             if (string.IsNullOrEmpty(_localHostSN))
                             {
-                                using (ManagementObjectSearcher searcher1 =
+                                using (ManagementObjectSearcher biosSearcher =
                                                         new ManagementObjectSearcher("SELECT * FROM Win32_BIOS"))
-                                using (ManagementObjectCollection bioses = searcher1.Get())
+                                using (ManagementObjectCollection bioses = biosSearcher.Get())
                                 {
-                                    foreach (ManagementObject os in bioses)
+                                    foreach (ManagementObject bios in bioses)
                                     {
-                                        using (os)
+                                        using (bios)
                                         {
-                                            _localHostSN = os["SerialNumber"].ToString();
+                                            _localHostSN = bios["SerialNumber"].ToString();
                                         }
                                     }
                                 }
