@@ -60,14 +60,14 @@ namespace LordaRix.Utilities
         /// </summary>
         internal static string getRedirectorURL() 
         {
-            RegistryKey hkc = null;
+            RegistryKey testKey = null;
             try 
             {
-                hkc = Registry.LocalMachine.OpenSubKey(@"Software\" + PathHelper.set64BitPath()
+                testKey = Registry.LocalMachine.OpenSubKey(@"Software\" + PathHelper.set64BitPath()
                                                                 + @"HP\DORDALIOTest");
-                if ( hkc != null ) 
+                if ( testKey != null ) 
                 {
-                    object url = hkc.GetValue("RedirectServer");
+                    object url = testKey.GetValue("RedirectServer");
                     if ( url != null ) 
                     {
                         return (string)url;
@@ -88,7 +88,7 @@ namespace LordaRix.Utilities
             }	
             finally
             {
-                if (hkc != null) hkc.Close();
+                if (testKey != null) testKey.Close();
             }
         }
 
@@ -136,12 +136,12 @@ namespace LordaRix.Utilities
         {
             get
             {
-                string ret2 = System.Globalization.CultureInfo.CurrentUICulture.Name.ToLower();
+                string cultureName = System.Globalization.CultureInfo.CurrentUICulture.Name.ToLower();
                 // The invariant culture has an empty name. That case skips the switch and returns
                 // en-US.
-                if (!string.IsNullOrEmpty(ret2))
+                if (!string.IsNullOrEmpty(cultureName))
                 {
-                    switch (ret2.Substring(0, 2))
+                    switch (cultureName.Substring(0, 2))
                     {
                         case "ar": return "ar-SA"; //Arabic
                         case "bg": return "bg-BG"; //Bulgarian
@@ -149,7 +149,7 @@ namespace LordaRix.Utilities
                         case "gl": return "es-ES"; //Galician
                         case "eu": return "es-ES"; //Basque
                         case "pt":
-                            if (ret2 == "pt-br")
+                            if (cultureName == "pt-br")
                                 return "pt-BR"; //Pt-Br
                             else
                                 return "pt-PT"; //Pt
@@ -180,11 +180,11 @@ namespace LordaRix.Utilities
                         case "sl": return "sl-SI"; //Slovenian
                         case "sr": return "sr-BA"; //Serbian
                         case "zh":
-                            if (ret2 == "zh-cn")
+                            if (cultureName == "zh-cn")
                                 return "zh-CN"; //Chinese
-                            else if (ret2 == "zh-hk")
+                            else if (cultureName == "zh-hk")
                                 return "zh-HK"; //Chinese 
-                            else if (ret2 == "zh-tw")
+                            else if (cultureName == "zh-tw")
                                 return "zh-TW"; //Chinese
                             else
                                 return "zh-CN"; //Other Chinese
@@ -288,10 +288,10 @@ namespace LordaRix.Utilities
                             // Country is set in order of precedence: first from the language, then
                             // from a two-letter user location, and finally from Parser's CCC,
                             // which wins when it is in use.
-                            string hpscue = SharedCommon.UserLocation;
-                            if (!string.IsNullOrEmpty(hpscue) && (hpscue.Length == 2))
+                            string userLocation = SharedCommon.UserLocation;
+                            if (!string.IsNullOrEmpty(userLocation) && (userLocation.Length == 2))
                             {
-                                Country = hpscue;
+                                Country = userLocation;
                             }
                         }
                         catch
