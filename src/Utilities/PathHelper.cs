@@ -15,8 +15,7 @@ namespace LordaRix.Utilities
         {
             try 
             {	
-                string path = string.Empty;
-                path = Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles);
+                string path = Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles);
                 if (path.IndexOf(" (x86)") > 0) 
                 {
                     path.Replace("(x86)", "");
